@@ -1,0 +1,16 @@
+namespace Dorribex.Services.Core.Model
+{
+    /// <summary>
+    /// profile is typed object, so Newtonsoft yields a JToken here, not a Profile.
+    /// </summary>
+    public class User
+    {
+        public object profile { get; set; }
+        public string email { get; set; }
+        public string first_name { get; set; }
+        public int id { get; set; }
+        public string last_name { get; set; }
+        public string resource_uri { get; set; }
+        public string username { get; set; }
+    }
+}
