@@ -129,8 +129,8 @@ namespace Dorribex.Services.Core.Model
             StringBuilder sb = new StringBuilder();
             // start and end are cast to ulong as device time, so they must be non-negative. A
             // negative value would wrap to a huge timestamp.
-            sb.AppendFormat("SD:{0}, ED:{1}, SP:{2}, EP:{3}, User:{4}", Utility.ConvertDorribexTimeToUtcDateTime((ulong)start), 
-                Utility.ConvertDorribexTimeToUtcDateTime((ulong)end), startPage, endPage, userId);
+            sb.AppendFormat("SD:{0}, ED:{1}, SP:{2}, EP:{3}, User:{4}", DorribexUsb.Utility.ConvertDorribexTimeToUtcDateTime((ulong)start), 
+                DorribexUsb.Utility.ConvertDorribexTimeToUtcDateTime((ulong)end), startPage, endPage, userId);
                 
             return sb.ToString();
         }

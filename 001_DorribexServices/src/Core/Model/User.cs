@@ -1,11 +1,11 @@
 namespace Dorribex.Services.Core.Model
 {
     /// <summary>
-    /// profile is typed object, so Newtonsoft yields a JToken here, not a Profile.
+    /// profile is the nested Profile object the server sends.
     /// </summary>
     public class User
     {
-        public object profile { get; set; }
+        public Profile profile { get; set; }
         public string email { get; set; }
         public string first_name { get; set; }
         public int id { get; set; }

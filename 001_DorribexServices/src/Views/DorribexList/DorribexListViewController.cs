@@ -95,7 +95,7 @@ namespace Dorribex.Services.Views.DorribexList
         public override void Init()        
         {
             MyView.ShowLoadingCircle();
-            NotificationCenter.NotificationCenter.Instance.AddObserver(OnSignOut, NotificationNameConstants.SignOut);
+            NotificationCenter.Instance.AddObserver(OnSignOut, NotificationNameConstants.SignOut);
 
             // Each handler is removed before it is added, so calling Init again still leaves
             // exactly one subscription per event. Removing a handler that is not attached does
@@ -134,7 +134,7 @@ namespace Dorribex.Services.Views.DorribexList
 
         public override void Uninit()
         {
-            NotificationCenter.NotificationCenter.Instance.RemoveObserver(OnSignOut, NotificationNameConstants.SignOut);
+            NotificationCenter.Instance.RemoveObserver(OnSignOut, NotificationNameConstants.SignOut);
 
             _deviceManager.DeviceStoringStarted -= DeviceManagerEvents;
             _deviceManager.DeviceStoringCompleted -= DeviceManagerEvents;

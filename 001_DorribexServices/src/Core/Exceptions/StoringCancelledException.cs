@@ -1,0 +1,11 @@
+using System;
+
+namespace Dorribex.Services.Core.Exceptions
+{
+    /// <summary>
+    /// Thrown when storing a device's sessions has been cancelled.
+    /// </summary>
+    public class StoringCancelledException : Exception
+    {
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Dorribex.Services.Core.Manager;
+
+namespace Dorribex.Services
+{
+    /// <summary>
+    /// Web addresses on the configured server, and the local folders for the licence and the logs.
+    /// </summary>
+    public static class HxEnvironment
+    {
+        public static string GetDashboardUrl()
+        {
+            return new PreferencesManager().GetServerUrl() + "/dashboard/";
+        }
+
+        public static string GetAppCastUrl()
+        {
+            return new PreferencesManager().GetServerUrl() + "/appcast.xml";
+        }
+
+        public static string GetSignUpUrl()
+        {
+            return new PreferencesManager().GetServerUrl() + "/signup/";
+        }
+
+        public static string GetForgotPassUrl()
+        {
+            return new PreferencesManager().GetServerUrl() + "/password/reset/";
+        }
+
+        public static string GetLicenseDir()
+        {
+            return GetDataDir("License");
+        }
+
+        /// <summary>
+        /// The folder log4net writes to, as configured in App.config.
+        /// </summary>
+        public static string GetLogDir()
+        {
+            return GetDataDir("Logs");
+        }
+
+        /// <summary>
+        /// A folder under LocalApplicationData\Fabrikam_Labs, created when missing.
+        /// </summary>
+        private static string GetDataDir(string name)
+        {
+            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fabrikam_Labs", name);
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
