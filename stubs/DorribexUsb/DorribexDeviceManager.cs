@@ -14,6 +14,7 @@ namespace DorribexUsb
     public class DorribexDeviceManager
     {
         private FileSystemWatcher _watcher;
+        private readonly object _eventLock = new object();
 
         public event EventHandler<DorribexDeviceEventArgs> DeviceConnectionEvent;
 
@@ -66,9 +67,14 @@ namespace DorribexUsb
             var renamed = e as RenamedEventArgs;
             if (e.FullPath.EndsWith(".json") || (renamed != null && renamed.OldFullPath.EndsWith(".json")))
             {
-                var handler = DeviceConnectionEvent;
-                if (handler != null)
-                    handler(this, new DorribexDeviceEventArgs());
+                // Events are raised one at a time, as from a USB library's single notification
+                // thread, so a handler still at work (flashing a device) sees the next event after it.
+                lock (_eventLock)
+                {
+                    var handler = DeviceConnectionEvent;
+                    if (handler != null)
+                        handler(this, new DorribexDeviceEventArgs());
+                }
             }
         }
     }
