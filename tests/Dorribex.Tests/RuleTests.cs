@@ -152,7 +152,7 @@ namespace Dorribex.Tests
             Assert.Contains(83, percentages);
             Assert.Equal(percentages.OrderBy(p => p), percentages);
             Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(_repo.GetSessionDataFilePath(session)), "part_*"));
-            Record record = _app.Service.GetRecordByFilter(new RecordFilter { exact_device = "HXSPLIT1" }).objects.Single();
+            Record record = _app.Service.GetRecordByFilter(new RecordFilter { exact_device = "HXSPLIT1", exact_startTimestamp = 7000, exact_userUri = "2" }).objects.Single();
             Assert.Equal(ERecordSyncStatus.Complete, record.SyncStatus);
             Assert.True(_repo.GetAllSessions().Single(s => s.deviceSerial == "HXSPLIT1").alreadySynced);
         }
