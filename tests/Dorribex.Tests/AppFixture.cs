@@ -21,7 +21,7 @@ namespace Dorribex.Tests
     public class AppFixture : IDisposable
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "dorribex-tests-" + Guid.NewGuid().ToString("N"));
-        public readonly string UsbDir;
+        public string UsbDir { get; private set; }
         public readonly string ServerUrl;
         public readonly PreferencesManager Prefs;
         public readonly CredentialManager Cred;
@@ -32,9 +32,7 @@ namespace Dorribex.Tests
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
-            UsbDir = Path.Combine(Root, "usb");
-            Directory.CreateDirectory(UsbDir);
-            Environment.SetEnvironmentVariable("DORRIBEX_USB", UsbDir);
+            NewUsbDir();
 
             int port;
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -73,6 +71,17 @@ namespace Dorribex.Tests
                     dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
                 return dir;
             }
+        }
+
+        /// <summary>
+        /// Points the device stand-in at an empty folder, so a test sees only the devices it plugs
+        /// in and no DeviceManager of an earlier test hears of them.
+        /// </summary>
+        public void NewUsbDir()
+        {
+            UsbDir = Path.Combine(Root, "usb-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(UsbDir);
+            Environment.SetEnvironmentVariable("DORRIBEX_USB", UsbDir);
         }
 
         public void SignIn(string username, string password)

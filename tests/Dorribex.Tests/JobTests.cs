@@ -40,17 +40,19 @@ namespace Dorribex.Tests
 
         /// <summary>
         /// Starts a DeviceManager as HxApplicatoinContext does, with the given Auto* preferences,
-        /// plugs in a device, and waits until its first storing pass is over.
+        /// with a device plugged in, and waits until its first storing pass is over.
         /// </summary>
         private DeviceManager StartWithDevice(string serial, bool autoStore, bool autoSync, out DorribexDevice device, Action<DeviceFile> change = null)
         {
+            _app.NewUsbDir();
             _app.Prefs.SetAutoStore(autoStore);
             _app.Prefs.SetAutoSync(autoSync);
+            // Plugged in before the start, as a device already connected when the program starts.
+            _app.PlugDevice(serial, change);
             var mgr = new DeviceManager(_app.Service, _app.Cred, _app.Prefs);
             var stored = new ManualResetEvent(false);
             mgr.DeviceStoringCompleted += (s, e) => { if (e.Device.SerialNumber == serial) stored.Set(); };
             mgr.Init(null);
-            _app.PlugDevice(serial, change);
             Assert.True(stored.WaitOne(60000), "storing did not finish");
             device = mgr.GetDevices().Single(d => d.SerialNumber == serial);
             return mgr;
