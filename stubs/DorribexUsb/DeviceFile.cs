@@ -33,12 +33,14 @@ using Newtonsoft.Json.Converters;
 namespace DorribexUsb
 {
     /// <summary>
-    /// The contents of one device file. All reads and writes go through Load, Save and Update,
-    /// which share one lock so a read never sees a half-written file from this process.
+    /// The contents of one device file. All reads and writes go through Load, Read, Save and
+    /// Update, which share one lock so a read never sees a half-written file from this process.
     /// </summary>
     public class DeviceFile
     {
         private static readonly object FileLock = new object();
+        // The parsed file by path, with the last write time and length it was parsed at.
+        private static readonly Dictionary<string, Tuple<DateTime, long, DeviceFile>> Cache = new Dictionary<string, Tuple<DateTime, long, DeviceFile>>();
 
         public string serial { get; set; } = "";
         public string location { get; set; } = "";
@@ -76,12 +78,32 @@ namespace DorribexUsb
         }
 
         /// <summary>
+        /// The file as Load gives it, parsed again only when it changed on disk, so reading a page
+        /// costs no more than looking it up. The instance is shared: callers only read it.
+        /// </summary>
+        public static DeviceFile Read(string path)
+        {
+            lock (FileLock)
+            {
+                var info = new FileInfo(path);
+                Tuple<DateTime, long, DeviceFile> cached;
+                if (info.Exists && Cache.TryGetValue(path, out cached) && cached.Item1 == info.LastWriteTimeUtc && cached.Item2 == info.Length)
+                    return cached.Item3;
+                Cache.Remove(path);
+                DeviceFile file = Load(path);
+                Cache[path] = Tuple.Create(info.LastWriteTimeUtc, info.Length, file);
+                return file;
+            }
+        }
+
+        /// <summary>
         /// Writes the file in place, so the folder sees no file come or go.
         /// </summary>
         public void Save(string path)
         {
             lock (FileLock)
             {
+                Cache.Remove(path);
                 File.WriteAllText(path, JsonConvert.SerializeObject(this, Formatting.Indented));
             }
         }

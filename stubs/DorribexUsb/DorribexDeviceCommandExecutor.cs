@@ -112,7 +112,7 @@ namespace DorribexUsb
 
         private DeviceFile Load()
         {
-            return DeviceFile.Load(_device.FilePath);
+            return DeviceFile.Read(_device.FilePath);
         }
     }
 
