@@ -149,11 +149,14 @@ namespace Dorribex.Services
             {
                 
                 // NotifyIcon opens its menu only on a right click. This calls the non-public
-                // ShowContextMenu so a left click does the same, and it depends on that private
-                // member name.
+                // ShowContextMenu so a left click does the same; where that member is missing
+                // (Mono), the same menu is shown at the mouse.
                 MethodInfo mi = typeof(NotifyIcon).GetMethod("ShowContextMenu",
                                                              BindingFlags.NonPublic | BindingFlags.Instance);
-                mi.Invoke(_notifyIcon, null);
+                if (mi == null)
+                    _notifyIcon.ContextMenuStrip.Show(Cursor.Position);
+                else
+                    mi.Invoke(_notifyIcon, null);
 
             }
         }
@@ -165,7 +168,7 @@ namespace Dorribex.Services
 
         private void OpenDashboard(object sender, EventArgs e)
         {
-            Process.Start(HxEnvironment.GetDashboardUrl());
+            HxEnvironment.OpenUrl(HxEnvironment.GetDashboardUrl());
         }
 
         private void CheckForUpdate(object sender, EventArgs e)

@@ -1,11 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Dorribex.Services.Core.Manager;
 
 namespace Dorribex.Services
 {
     /// <summary>
-    /// Web addresses on the configured server, and the local folders for the licence and the logs.
+    /// Web addresses on the configured server, opening them, and the local folders for the licence and the logs.
     /// </summary>
     public static class HxEnvironment
     {
@@ -27,6 +28,18 @@ namespace Dorribex.Services
         public static string GetForgotPassUrl()
         {
             return new PreferencesManager().GetServerUrl() + "/password/reset/";
+        }
+
+        /// <summary>
+        /// Opens the address in the browser. On Linux, Mono no longer hands a URL to the desktop's
+        /// opener, so it goes to xdg-open.
+        /// </summary>
+        public static void OpenUrl(string url)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start(new ProcessStartInfo("xdg-open", url) { UseShellExecute = false });
+            else
+                Process.Start(url);
         }
 
         public static string GetLicenseDir()

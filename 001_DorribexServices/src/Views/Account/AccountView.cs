@@ -73,12 +73,12 @@ namespace Dorribex.Services.Views.Account
 
         private void LinkLabelSignUpLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start(HxEnvironment.GetSignUpUrl());
+            HxEnvironment.OpenUrl(HxEnvironment.GetSignUpUrl());
         }
 
         private void LinkLabelForgotLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start(HxEnvironment.GetForgotPassUrl());
+            HxEnvironment.OpenUrl(HxEnvironment.GetForgotPassUrl());
         }
 
         /// <summary>

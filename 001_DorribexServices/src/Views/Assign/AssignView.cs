@@ -116,6 +116,15 @@ namespace Dorribex.Services.Views.Assign
                 _textBoxSearch.Enabled = true;
                 _bindingSourceTeams.DataSource = MyModel.Teams;
                 _bindingSourceTeams.ResetBindings(false);
+                // Under Mono the combo box can miss its binding context and stay empty, or lose its
+                // selection when the teams are loaded again; binding it again fills it and selects
+                // the first team.
+                if (_comboBoxTeams.SelectedIndex == -1 && _bindingSourceTeams.Count > 0)
+                {
+                    _comboBoxTeams.DataSource = null;
+                    _comboBoxTeams.DataSource = _bindingSourceTeams;
+                    _comboBoxTeams.DisplayMember = "Name";
+                }
                 ApplyFilter();
                 if (error != null)
                 {
