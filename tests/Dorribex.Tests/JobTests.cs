@@ -79,9 +79,7 @@ namespace Dorribex.Tests
 
             // HxApplicatoinContext.SignOut is what the Sign Out button reaches; only its credential
             // manager is needed, so the tray and window are not built.
-            var context = (HxApplicatoinContext)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(HxApplicatoinContext));
-            typeof(HxApplicatoinContext).GetField("_credManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(context, _app.Cred);
-            controller.AppContext = context;
+            controller.AppContext = Context("_credManager", _app.Cred);
             controller.SignOut();
             Assert.False(_app.Cred.IsUserSignedIn());
             Assert.Null(_app.Cred.GetPassword());
@@ -191,8 +189,8 @@ namespace Dorribex.Tests
                 Assert.Empty(DeviceFile.Load(Path.Combine(_app.UsbDir, "HXERASE1.json")).sessions);
                 Assert.Empty(device.Sessions);
 
-                new FirmwareDownloader().Download();
-                Assert.EndsWith("dorribex_1_3_0.hff", Utility.GetFirmwareFilePath());
+                Directory.CreateDirectory(FirmwareDir);
+                File.WriteAllBytes(Path.Combine(FirmwareDir, "dorribex_1_3_0.hff"), new byte[4096]);
                 string path = _app.PlugDevice("HXBOOT1", f => { f.cdc = false; f.firmwareRevision = "1.0.0"; });
                 AppFixture.WaitFor(() => mgr.GetDevices().Any(d => d.SerialNumber == "HXBOOT1" && d.IsConnected && !d.IsInBSL), "the flashed device to come back");
                 DeviceFile flashed = DeviceFile.Load(path);
@@ -277,21 +275,43 @@ namespace Dorribex.Tests
         }
 
         [Fact]
-        public void UpdateCheckReportsWhetherTheAppcastIsNewer()
+        public void UpdateCheckDownloadsTheNewestFirmware()
         {
-            bool? updateRequired = null;
-            var done = new ManualResetEvent(false);
-            using (var sparkle = new Sparkle(HxEnvironment.GetAppCastUrl()))
+            if (Directory.Exists(FirmwareDir))
+                Directory.Delete(FirmwareDir, true);
+            Directory.CreateDirectory(FirmwareDir);
+            // The check the start and the tray's Check for Update run; it needs only the
+            // preferences, so the tray and window are not built.
+            HxApplicatoinContext context = Context("_prefManager", _app.Prefs);
+            typeof(HxApplicatoinContext).GetMethod("CheckForUpdate", Private, null, Type.EmptyTypes, null).Invoke(context, null);
+            try
             {
-                sparkle.ProxyPort = -1;
-                sparkle.checkLoopFinished += (s, required) => { updateRequired = required; done.Set(); };
-                sparkle.StartLoop(true, true, TimeSpan.FromHours(1));
-                Assert.True(done.WaitOne(10000));
-                sparkle.StopLoop();
+                AppFixture.WaitFor(() => Utility.GetFirmwareFilePath() != null, "the firmware download");
+                // The seed lists 1.3.0, of 4096 bytes.
+                Assert.EndsWith("dorribex_1_3_0.hff", Utility.GetFirmwareFilePath());
+                Assert.Equal(4096, new FileInfo(Utility.GetFirmwareFilePath()).Length);
             }
-            // The seed announces 1.1.0.0; the running program here is the test host.
-            Version running = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Sparkle).Assembly).GetName().Version;
-            Assert.Equal(new Version(1, 1, 0, 0) > running, updateRequired);
+            finally
+            {
+                ((Sparkle)typeof(HxApplicatoinContext).GetField("_sparkle", Private).GetValue(context)).Dispose();
+            }
+        }
+
+        private const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
+        private static string FirmwareDir
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fabrikam_Labs", "FIRMWARE"); }
+        }
+
+        /// <summary>
+        /// An HxApplicatoinContext holding only the given manager: no tray, window or managers are built.
+        /// </summary>
+        private static HxApplicatoinContext Context(string field, object manager)
+        {
+            var context = (HxApplicatoinContext)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(HxApplicatoinContext));
+            typeof(HxApplicatoinContext).GetField(field, Private).SetValue(context, manager);
+            return context;
         }
 
         private static bool Contains(byte[] haystack, byte[] needle)

@@ -116,13 +116,14 @@ namespace Dorribex.Tests
         [Fact]
         public void InquirerFollowsTheServersNextPage()
         {
-            // 501 records: the last one is on the second page of 500.
+            // 501 records inside the window the inquirer asks for (5500 to 5756): the one that
+            // matches the session is the last, on the second page of 500.
             Record last = null;
             for (int i = 0; i <= 500; i++)
             {
                 last = new Record
                 {
-                    RawRecord = new RawRecord { data = "AQID", dev_id = "UID", device = "/api/device/HXPAGE1/", start = 5000 + i, end = 6000 + i, npages = 1 },
+                    RawRecord = new RawRecord { data = "AQID", dev_id = "UID", device = "/api/device/HXPAGE1/", start = i < 500 ? 5501 + i % 256 : 5500, end = 6000 + i, npages = 1 },
                     UserUri = "/api/user/2/"
                 };
                 _app.Service.CreateRecord(last);
