@@ -86,7 +86,7 @@ namespace DorribexUsb
     {
         public DorribexUsbDevice(string filePath)
         {
-            DeviceFile file = DeviceFile.Load(filePath);
+            DeviceFile file = DeviceFile.Read(filePath);
             FilePath = filePath;
             Serial = file.serial;
             DeviceLocation = file.location;
