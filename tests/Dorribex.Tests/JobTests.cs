@@ -286,10 +286,11 @@ namespace Dorribex.Tests
             typeof(HxApplicatoinContext).GetMethod("CheckForUpdate", Private, null, Type.EmptyTypes, null).Invoke(context, null);
             try
             {
-                AppFixture.WaitFor(() => Utility.GetFirmwareFilePath() != null, "the firmware download");
+                string firmware = null;
+                AppFixture.WaitFor(() => (firmware = Utility.GetFirmwareFilePath()) != null, "the firmware download");
                 // The seed lists 1.3.0, of 4096 bytes.
-                Assert.EndsWith("dorribex_1_3_0.hff", Utility.GetFirmwareFilePath());
-                Assert.Equal(4096, new FileInfo(Utility.GetFirmwareFilePath()).Length);
+                Assert.EndsWith("dorribex_1_3_0.hff", firmware);
+                Assert.Equal(4096, new FileInfo(firmware).Length);
             }
             finally
             {
