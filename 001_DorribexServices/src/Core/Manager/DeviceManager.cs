@@ -64,6 +64,7 @@ namespace Dorribex.Services.Core.Manager
 
         private Timer _batteryLevelTimer;
         private bool _isUpdatingDeviceList;
+        private readonly object _updateLock = new object();
 
         /// <summary>
         /// True only while the first list is being built from the session repository;
@@ -141,129 +142,137 @@ namespace Dorribex.Services.Core.Manager
                 Logger.InfoFormat("No user signed in, leaving");
                 return;
             }
-            if (_isUpdatingDeviceList == false)
+            // Updates run one at a time: a call from another thread waits here until the running
+            // one is over, and the background load below is waited for inside the lock.
+            lock (_updateLock)
             {
-                _isUpdatingDeviceList = true;
-                // The first call after sign-in builds the list from stored sessions; later calls
-                // only refresh the USB state.
-                if (_dorribexs == null)
+                if (_isUpdatingDeviceList == false)
                 {
-                    // An empty list is published at once, so GetDevices returns nothing until the
-                    // load finishes and copies its results in.
-                    _dorribexs = new Dictionary<string, DorribexDevice>();
-                    var temp = new Dictionary<string, DorribexDevice>();
-                    // The load runs on a pool thread so the caller does not wait for repository
-                    // and network lookups; onError is invoked on that thread.
-                    _updateTask = Task.Factory.StartNew(() =>
+                    _isUpdatingDeviceList = true;
+                    // The first call after sign-in builds the list from stored sessions; later calls
+                    // only refresh the USB state.
+                    if (_dorribexs == null)
                     {
-                        try
+                        // An empty list is published at once, so GetDevices returns nothing until the
+                        // load finishes and copies its results in.
+                        _dorribexs = new Dictionary<string, DorribexDevice>();
+                        var temp = new Dictionary<string, DorribexDevice>();
+                        // The load runs on a pool thread so the caller does not wait for repository
+                        // and network lookups; onError is invoked on that thread.
+                        _updateTask = Task.Factory.StartNew(() =>
                         {
-                            _loadingDeviceListFromDB = true;
-                            var repo = new SessionFileRepository();
-                            var llastSessions = repo.GetAllSessions();
-                            // The user lookup reports through a callback. Waiting on the signal
-                            // makes each lookup finish before the next starts, so one event can
-                            // serve every session.
-                            var signal = new AutoResetEvent(false);
-                            Exception exException = null;
-                            foreach (var session in llastSessions)
+                            try
                             {
-                                User foundUser = null;
-                                Exception foundUserEx = null;
-                                DataLookup.Instance.FindUserById((uint) session.userId, (user, ex) =>
+                                _loadingDeviceListFromDB = true;
+                                var repo = new SessionFileRepository();
+                                var llastSessions = repo.GetAllSessions();
+                                // The user lookup reports through a callback. Waiting on the signal
+                                // makes each lookup finish before the next starts, so one event can
+                                // serve every session.
+                                var signal = new AutoResetEvent(false);
+                                Exception exException = null;
+                                foreach (var session in llastSessions)
                                 {
-                                    foundUserEx = ex;
-                                    foundUser = user;
-                                    signal.Set();
-                                });
-                                signal.WaitOne();
-                                // An Unauthorized reply ends the loop. Sessions gathered so far
-                                // are still published, and the exception goes to onError
-                                // afterwards.
-                                if (foundUserEx != null && foundUserEx.InnerException is WebException)
-                                {
-                                    var response = ((WebException) foundUserEx.InnerException).Response;
-                                    var status = ((HttpWebResponse) response).StatusCode;
-                                    if (status == HttpStatusCode.Unauthorized)
+                                    User foundUser = null;
+                                    Exception foundUserEx = null;
+                                    DataLookup.Instance.FindUserById((uint) session.userId, (user, ex) =>
                                     {
-                                        exException = foundUserEx;
-                                        _isUpdatingDeviceList = false;
-                                        break;
-                                    }
-                                }
-                                // A session is kept when its user is found, or when the user list
-                                // is not loaded yet, so a missing user cannot be told apart. Once
-                                // users are loaded, sessions of unknown users are left out.
-                                if (foundUser != null || (foundUser == null && !DataLookup.Instance.AreUsersLoaded()))
-                                {
-                                    DorribexDevice device;
-                                    temp.TryGetValue(session.deviceSerial, out device);
-                                    if (device == null)
+                                        foundUserEx = ex;
+                                        foundUser = user;
+                                        signal.Set();
+                                    });
+                                    signal.WaitOne();
+                                    // An Unauthorized reply ends the loop. Sessions gathered so far
+                                    // are still published, and the exception goes to onError
+                                    // afterwards.
+                                    if (foundUserEx != null && foundUserEx.InnerException is WebException)
                                     {
-                                        device = new DorribexDevice()
+                                        // A failure with no HTTP answer (no connection) has no response.
+                                        var response = ((WebException) foundUserEx.InnerException).Response as HttpWebResponse;
+                                        if (response != null && response.StatusCode == HttpStatusCode.Unauthorized)
                                         {
-                                            SerialNumber = session.deviceSerial,
-                                            IsConnected = false,
-                                            DeviceLocation = string.Empty
-                                        };
-                                        temp.Add(device.SerialNumber, device);
+                                            exException = foundUserEx;
+                                            break;
+                                        }
                                     }
-                                    device.AddSession(session);
+                                    // A session is kept when its user is found, or when the user list
+                                    // is not loaded yet, so a missing user cannot be told apart. Once
+                                    // users are loaded, sessions of unknown users are left out.
+                                    if (foundUser != null || (foundUser == null && !DataLookup.Instance.AreUsersLoaded()))
+                                    {
+                                        DorribexDevice device;
+                                        temp.TryGetValue(session.deviceSerial, out device);
+                                        if (device == null)
+                                        {
+                                            device = new DorribexDevice()
+                                            {
+                                                SerialNumber = session.deviceSerial,
+                                                IsConnected = false,
+                                                DeviceLocation = string.Empty
+                                            };
+                                            temp.Add(device.SerialNumber, device);
+                                        }
+                                        device.AddSession(session);
+                                    }
+                                }
+                                // Session status is queried for every stored device before the list is
+                                // published.
+                                var sessionStatusInqurier = new SessionStatusInquirer(_service, repo);
+                                foreach (var device in temp.Values)
+                                {
+                                    sessionStatusInqurier.UpdateSessionStatus(device.Sessions);
+                                }
+                                foreach (var item in temp)
+                                {
+                                    _dorribexs.Add(item.Key, item.Value);
+                                }
+                                UpdateDeviceListInternal();
+                                _isUpdatingDeviceList = false;
+                                _loadingDeviceListFromDB = false;
+                                if (onError != null && exException != null)
+                                {
+                                    onError(exException);
                                 }
                             }
-                            // Session status is queried for every stored device before the list is
-                            // published.
-                            var sessionStatusInqurier = new SessionStatusInquirer(_service, repo);
-                            foreach (var device in temp.Values)
+                            catch (Exception ex)
                             {
-                                sessionStatusInqurier.UpdateSessionStatus(device.Sessions);
+                                Logger.ErrorFormat("Error in UpdateDeviceList. Exception : {0}",ex);
+                                // After a failed load the list returns to null, so the next call loads
+                                // from the repository again.
+                                _dorribexs = null;
+                                _isUpdatingDeviceList = false;
+                                _loadingDeviceListFromDB = false;
+                                if (onError != null)
+                                {
+                                    onError(ex);
+                                }
                             }
-                            foreach (var item in temp)
-                            {
-                                _dorribexs.Add(item.Key, item.Value);
-                            }
-                            UpdateDeviceListInternal();
-                            _isUpdatingDeviceList = false;
-                            _loadingDeviceListFromDB = false;
-                            if (onError != null && exException != null)
-                            {
-                                onError(exException);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            Logger.ErrorFormat("Error in UpdateDeviceList. Exception : {0}",ex);
-                            // After a failed load the list returns to null, so the next call loads
-                            // from the repository again.
-                            _dorribexs = null;
-                            _isUpdatingDeviceList = false;
-                            _loadingDeviceListFromDB = false;
-                        }
-                    });
-                } else
-                {
-                    try
+                        });
+                    } else
                     {
                         try
                         {
-                            UpdateDeviceListInternal();
-                        }catch(Exception ex)
-                        {
-                            Logger.ErrorFormat("Error in UpdateDeviceListInternal. Ex: {0}",ex);
+                            try
+                            {
+                                UpdateDeviceListInternal();
+                            }catch(Exception ex)
+                            {
+                                Logger.ErrorFormat("Error in UpdateDeviceListInternal. Ex: {0}",ex);
+                            }
                         }
-                    }
-                    finally
-                    {
-                        _isUpdatingDeviceList = false;
+                        finally
+                        {
+                            _isUpdatingDeviceList = false;
+                        }
                     }
                 }
-            }
-            else
-            {
-                // A call that arrives during an update blocks until the background load finishes,
-                // then repeats itself so the change it reports is not lost.
-                _updateTask.Wait();
-                UpdateDeviceList(null);
+                else
+                {
+                    // A call that arrives during an update blocks until the background load finishes,
+                    // then repeats itself so the change it reports is not lost.
+                    _updateTask.Wait();
+                    UpdateDeviceList(null);
+                }
             }
         }
 
@@ -515,13 +524,17 @@ namespace Dorribex.Services.Core.Manager
 
         private void StartBatteryLevelTimer()
         {
+            // The handler is attached once, when the timer is made: a poll in progress has the
+            // timer disabled, and enabling it again must not add a second handler.
             if (_batteryLevelTimer == null)
+            {
                 _batteryLevelTimer = new System.Timers.Timer();
+                _batteryLevelTimer.Elapsed += BatteryLevelTimerElapsed;
+            }
 
             if (!_batteryLevelTimer.Enabled)
             {
                 _batteryLevelTimer.Interval = BatteryLevelUpdateInterval;
-                _batteryLevelTimer.Elapsed += BatteryLevelTimerElapsed;
                 _batteryLevelTimer.Enabled = true;
             }
         }
@@ -536,16 +549,20 @@ namespace Dorribex.Services.Core.Manager
                 // next tick.
                 if (timer != null) timer.Enabled = false;
                 // One device throwing ends this round; the remaining devices wait for the next
-                // tick.
-                foreach (var device in _dorribexs.Values)
+                // tick. The list is read under the update lock, so no list update changes it
+                // meanwhile.
+                lock (_updateLock)
                 {
-                    // Devices known only from stored sessions have no USB device and are skipped.
-                    if (device.UsbDevice == null)
-                        continue;
-                    var commandExecutor = new DorribexDeviceCommandExecutor(device.UsbDevice);
-                    var batteryLevel = commandExecutor.GetBatteryLevel();
-                    if (device.BatteryLevel != batteryLevel)
-                        device.BatteryLevel = batteryLevel;
+                    foreach (var device in _dorribexs.Values)
+                    {
+                        // Devices known only from stored sessions have no USB device and are skipped.
+                        if (device.UsbDevice == null)
+                            continue;
+                        var commandExecutor = new DorribexDeviceCommandExecutor(device.UsbDevice);
+                        var batteryLevel = commandExecutor.GetBatteryLevel();
+                        if (device.BatteryLevel != batteryLevel)
+                            device.BatteryLevel = batteryLevel;
+                    }
                 }
             }
             catch (Exception ex)
@@ -554,8 +571,9 @@ namespace Dorribex.Services.Core.Manager
             }
             finally
             {
-                // The timer is restarted in finally, so an exception does not stop polling.
-                if (timer != null)
+                // The timer is restarted in finally, so an exception does not stop polling; a
+                // timer stopped meanwhile (sign-out, Uninit) stays stopped.
+                if (timer != null && timer == _batteryLevelTimer)
                 {
                     timer.Interval = BatteryLevelUpdateInterval;
                     timer.Enabled = true;
@@ -565,22 +583,22 @@ namespace Dorribex.Services.Core.Manager
 
         private void StopBatteryLevelTimer()
         {
+            // Also a timer that a running poll has disabled is disposed, so polling ends.
             if (_batteryLevelTimer != null)
             {
-                if (_batteryLevelTimer.Enabled)
-                {
-                    _batteryLevelTimer.Enabled = false;
-                    _batteryLevelTimer.Elapsed -= BatteryLevelTimerElapsed;
-                    _batteryLevelTimer.Dispose();
-                    _batteryLevelTimer = null;
-                }
+                _batteryLevelTimer.Enabled = false;
+                _batteryLevelTimer.Elapsed -= BatteryLevelTimerElapsed;
+                _batteryLevelTimer.Dispose();
+                _batteryLevelTimer = null;
             }
         }
 
         private void StoreSessionForDevice(DorribexDevice device, bool storePages, bool syncAfterStoring)
         {
-            // Only one storer per serial can be registered; Dictionary.Add throws
-            // ArgumentException if one is still running for this device.
+            // Only one storer per serial can be registered, so nothing starts while one is still
+            // running for this device.
+            if (IsStoringSessionForDevice(device))
+                return;
             var storer = new SessionsStorer(this, new SessionFileRepository(), _service, device);
             storer.SyncAfterStoring = syncAfterStoring;
             storer.StorePages = storePages;
@@ -784,6 +802,9 @@ namespace Dorribex.Services.Core.Manager
             // Force and SyncAfterStoring set. An existing file is synced directly, with force set.
             if (!exists)
             {
+                // As in StoreSessionForDevice, nothing starts while a storer runs for this device.
+                if (IsStoringSessionForDevice(device))
+                    return;
                 var storer = new SessionsStorer(this, new SessionFileRepository(), _service, device);
                 storer.SyncAfterStoring = true;
                 storer.Force = true;

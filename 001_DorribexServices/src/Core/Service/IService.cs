@@ -6,9 +6,9 @@ using Dorribex.Services.Core.Service.Filter;
 namespace Dorribex.Services.Core.Service
 {
     /// <summary>
-    /// The web service. Failures come as an exception whose InnerException is the WebException
-    /// (when the server answered); an upload aborted from its progress callback throws the raw
-    /// WebException (Status RequestCanceled).
+    /// The web service. Failures come as an exception whose InnerException is the WebException;
+    /// an upload aborted from its progress callback throws the raw WebException (Status
+    /// RequestCanceled).
     /// </summary>
     public interface IService
     {
