@@ -37,8 +37,7 @@ namespace Dorribex.Services.Core
             if (newest == null)
                 return;
 
-            // Named from the version, so never an _RC name (Utility.GetVersionFromFirmwareFile
-            // cannot parse those).
+            // Named from the version, in the form Utility.GetFirmwareFilePath looks for.
             Version version = new Version(newest.version);
             string fileName = string.Format("dorribex_{0}_{1}_{2}.hff", version.Major, version.Minor, version.Build);
             string firmwareDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Fabrikam_Labs\FIRMWARE");

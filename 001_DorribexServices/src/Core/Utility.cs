@@ -212,9 +212,10 @@ namespace Dorribex.Services.Core
         public static Version GetVersionFromFirmwareFile(string firmwareFileName)
         {
             string fileName = Path.GetFileNameWithoutExtension(firmwareFileName);
-            // Splits on each of the characters '_', 'R' and 'C', not on the string "_RC";
-            // "dorribex_1_2_3.hff" gives four parts and version 1.2.3.
-            string[] split = fileName.Split("_RC".ToCharArray());
+            // Splits on each of the characters '_', 'R' and 'C', dropping the empty parts between
+            // them: "dorribex_1_2_3.hff" gives four parts and version 1.2.3,
+            // "dorribex_1_2_3_RC4.hff" five parts and version 1.2.3.4.
+            string[] split = fileName.Split("_RC".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
             if (split.Length == 4)
             {
