@@ -19,42 +19,49 @@ namespace Dorribex.Services
 
         public event EventHandler<ReceivedMessageEventArgs> ReceivedMessageEvent;
         private NamedPipeServerStream _pipeStream;
+        private volatile bool _listening;
 
         public void Start()
         {
             if (_pipeStream == null)
+            {
+                _listening = true;
                 Task.Factory.StartNew(() => Listen());
+            }
         }
 
         private void Listen()
         {
-            // The pipe is named after this process id, so a second launch can address this exact
-            // instance.
-            using (NamedPipeServerStream pipeStream = _pipeStream = new NamedPipeServerStream("PipeTo" + Process.GetCurrentProcess().Id))
+            // When a client disconnects, the pipe is disposed and a new one is opened for the next
+            // launch, until Stop.
+            while (_listening)
             {
-                _logger.DebugFormat("[Server] Pipe Waiting for connection");
-                pipeStream.WaitForConnection();
-                _logger.DebugFormat("[Server] Pipe connection established");
-                using (StreamReader sr = new StreamReader(pipeStream))
+                // The pipe is named after this process id, so a second launch can address this exact
+                // instance.
+                using (NamedPipeServerStream pipeStream = _pipeStream = new NamedPipeServerStream("PipeTo" + Process.GetCurrentProcess().Id))
                 {
-                    string temp;
-                    while ((temp = sr.ReadLine()) != null)
+                    _logger.DebugFormat("[Server] Pipe Waiting for connection");
+                    pipeStream.WaitForConnection();
+                    _logger.DebugFormat("[Server] Pipe connection established");
+                    using (StreamReader sr = new StreamReader(pipeStream))
                     {
-                        _logger.DebugFormat("msg : {0}",temp);
-                        if (ReceivedMessageEvent != null)
-                            ReceivedMessageEvent.Invoke(this, new ReceivedMessageEventArgs() { Msg = temp });
+                        string temp;
+                        while ((temp = sr.ReadLine()) != null)
+                        {
+                            _logger.DebugFormat("msg : {0}",temp);
+                            if (ReceivedMessageEvent != null)
+                                ReceivedMessageEvent.Invoke(this, new ReceivedMessageEventArgs() { Msg = temp });
+                        }
                     }
                 }
             }
-
-            // When a client disconnects, the pipe is disposed and a new one is opened for the next
-            // launch.
-            Listen();
         }
 
         public void Stop()
         {
-            _pipeStream.Dispose();
+            _listening = false;
+            if (_pipeStream != null)
+                _pipeStream.Dispose();
             _pipeStream = null;
         }
 
