@@ -162,13 +162,16 @@ namespace Dorribex.Services.Views.Account
             _loadingCircleSignIn.Visible = true;
             _loadingCircleSignIn.Active = true;
 
-            // The controller call runs on a thread-pool task so the form stays responsive. Every
-            // control change after it is marshalled back with Invoke.
+            // The controller call runs on a thread-pool task so the form stays responsive. The text
+            // boxes are read here, on the UI thread, and every control change after the call is
+            // marshalled back with Invoke.
+            string username = _textBoxUsername.Text;
+            string password = _textBoxPassword.Text;
             Task.Factory.StartNew(() =>
             {
                 try
                 {
-                    _controller.SignIn(_textBoxUsername.Text, _textBoxPassword.Text);
+                    _controller.SignIn(username, password);
                 }
                 catch (Exception ex)
                 {
