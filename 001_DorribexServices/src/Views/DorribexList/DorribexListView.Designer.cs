@@ -528,7 +528,8 @@ namespace Dorribex.Services.Views.DorribexList
                     var hexoForDetail = MyModel.ToList().Find(m => m.Serial == currentShowingSerial);
 
                     // Detailcontroller is waiting for dorribex to be connected to avoid issues with updating the model with potential empty serials.
-                    if (!(_controller.DetailController.HaveToWaitToReconnect && !hexoForDetail.Connected))
+                    // A device no longer in the list counts as not connected.
+                    if (!(_controller.DetailController.HaveToWaitToReconnect && (hexoForDetail == null || !hexoForDetail.Connected)))
                     {
                         ShowDetail(hexoForDetail);
                     }
@@ -740,16 +741,18 @@ namespace Dorribex.Services.Views.DorribexList
                             DorribexViewModel rowData = (DorribexViewModel)_dataGridView.Rows[e.RowIndex].DataBoundItem;
                             e.Graphics.DrawString(rowData.Serial, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 10, (e.CellBounds.Height / 2 + e.CellBounds.Y) - 21, StringFormat.GenericDefault);
 
-                            System.Drawing.Font font = new System.Drawing.Font("Segoe UI", 10, System.Drawing.FontStyle.Italic);
-
-                            if (rowData.Connected)
+                            using (System.Drawing.Font font = new System.Drawing.Font("Segoe UI", 10, System.Drawing.FontStyle.Italic))
                             {
-                                e.Graphics.DrawString(rowData.Status, font, new SolidBrush(synced), e.CellBounds.X + 81, e.CellBounds.Height / 2 + e.CellBounds.Y + 2, StringFormat.GenericDefault);
-                            }
-                            else
-                            {
-                                e.Graphics.DrawString(rowData.Status, font, Brushes.Red, e.CellBounds.X + 69, e.CellBounds.Height / 2 + e.CellBounds.Y + 2, StringFormat.GenericDefault);
+                                if (rowData.Connected)
+                                {
+                                    using (Brush syncedBrush = new SolidBrush(synced))
+                                        e.Graphics.DrawString(rowData.Status, font, syncedBrush, e.CellBounds.X + 81, e.CellBounds.Height / 2 + e.CellBounds.Y + 2, StringFormat.GenericDefault);
+                                }
+                                else
+                                {
+                                    e.Graphics.DrawString(rowData.Status, font, Brushes.Red, e.CellBounds.X + 69, e.CellBounds.Height / 2 + e.CellBounds.Y + 2, StringFormat.GenericDefault);
 
+                                }
                             }
                             e.Graphics.DrawLine(gridLinePen, e.CellBounds.Right - 1, e.CellBounds.Top + 10, e.CellBounds.Right - 1, e.CellBounds.Bottom - 10);
                         }
@@ -758,21 +761,25 @@ namespace Dorribex.Services.Views.DorribexList
                         {
                             DorribexViewModel rowData = (DorribexViewModel)_dataGridView.Rows[e.RowIndex].DataBoundItem;
 
-                            // Battery
-                            Bitmap bm = new Bitmap(global::Dorribex.Services.Properties.Resources.battery);
-                            Bitmap bm2 = new Bitmap((Image)bm, new System.Drawing.Size(bm.Width - 5, bm.Height - 5));
-
-                            System.Drawing.Image resizedImg = (System.Drawing.Image)bm2;
-                            e.Graphics.DrawImage(resizedImg, new System.Drawing.Point(e.CellBounds.X + 10, ((e.CellBounds.Height / 4) - (resizedImg.Height / 4)) + e.CellBounds.Y - 8));
-                            e.Graphics.DrawString(rowData.BatteryLevel, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 50, (e.CellBounds.Height / 2 + e.CellBounds.Y) - 19, StringFormat.GenericDefault);
+                            // Battery (each resource read is a new bitmap, so it is disposed too)
+                            using (Bitmap battery = global::Dorribex.Services.Properties.Resources.battery)
+                            using (Bitmap bm = new Bitmap(battery))
+                            using (Bitmap bm2 = new Bitmap((Image)bm, new System.Drawing.Size(bm.Width - 5, bm.Height - 5)))
+                            {
+                                System.Drawing.Image resizedImg = (System.Drawing.Image)bm2;
+                                e.Graphics.DrawImage(resizedImg, new System.Drawing.Point(e.CellBounds.X + 10, ((e.CellBounds.Height / 4) - (resizedImg.Height / 4)) + e.CellBounds.Y - 8));
+                                e.Graphics.DrawString(rowData.BatteryLevel, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 50, (e.CellBounds.Height / 2 + e.CellBounds.Y) - 19, StringFormat.GenericDefault);
+                            }
 
                             // Default user
-                            Bitmap bm3 = new Bitmap(global::Dorribex.Services.Properties.Resources.account_grey);
-                            Bitmap bm4 = new Bitmap((Image)bm3, new System.Drawing.Size(bm3.Width - 10, bm3.Height - 10));
-
-                            System.Drawing.Image resizedAccount = (System.Drawing.Image)bm4;
-                            e.Graphics.DrawImage(resizedAccount, new System.Drawing.Point(e.CellBounds.X + 14, ((e.CellBounds.Height / 4) - (resizedAccount.Height / 4)) + e.CellBounds.Y + 17)); 
-                            e.Graphics.DrawString(rowData.DefaultUser, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 50, (e.CellBounds.Height / 2 + e.CellBounds.Y) + 3, StringFormat.GenericDefault);
+                            using (Bitmap account = global::Dorribex.Services.Properties.Resources.account_grey)
+                            using (Bitmap bm3 = new Bitmap(account))
+                            using (Bitmap bm4 = new Bitmap((Image)bm3, new System.Drawing.Size(bm3.Width - 10, bm3.Height - 10)))
+                            {
+                                System.Drawing.Image resizedAccount = (System.Drawing.Image)bm4;
+                                e.Graphics.DrawImage(resizedAccount, new System.Drawing.Point(e.CellBounds.X + 14, ((e.CellBounds.Height / 4) - (resizedAccount.Height / 4)) + e.CellBounds.Y + 17)); 
+                                e.Graphics.DrawString(rowData.DefaultUser, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 50, (e.CellBounds.Height / 2 + e.CellBounds.Y) + 3, StringFormat.GenericDefault);
+                            }
                         }
                         // Current unit sessions information
                         else if (e.ColumnIndex == sessionsInfoDataGridViewTextBoxColumn.Index)
@@ -783,10 +790,12 @@ namespace Dorribex.Services.Views.DorribexList
                         // Ping
                         else if (e.ColumnIndex == PingColumn.Index)
                         {
-                            Bitmap bm = new Bitmap(global::Dorribex.Services.Properties.Resources.PING);
-                        
-                            System.Drawing.Image resizedImg = (System.Drawing.Image)bm;
-                            e.Graphics.DrawImage(resizedImg, new System.Drawing.Point(e.CellBounds.X + 17, ((e.CellBounds.Height / 4) - (resizedImg.Height / 4)) + e.CellBounds.Y + 7));
+                            using (Bitmap ping = global::Dorribex.Services.Properties.Resources.PING)
+                            using (Bitmap bm = new Bitmap(ping))
+                            {
+                                System.Drawing.Image resizedImg = (System.Drawing.Image)bm;
+                                e.Graphics.DrawImage(resizedImg, new System.Drawing.Point(e.CellBounds.X + 17, ((e.CellBounds.Height / 4) - (resizedImg.Height / 4)) + e.CellBounds.Y + 7));
+                            }
                             e.Graphics.DrawString((string)e.Value, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 26, (e.CellBounds.Height / 2 + e.CellBounds.Y) - 8, StringFormat.GenericDefault);
                         }
 
@@ -795,11 +804,13 @@ namespace Dorribex.Services.Views.DorribexList
                     // Next icon
                     if (e.ColumnIndex == nextColumnDataGridViewTextBoxColumn.Index)
                     {
-                        Bitmap bm3 = new Bitmap(global::Dorribex.Services.Properties.Resources.next);
-                        Bitmap bm4 = new Bitmap((Image)bm3, new System.Drawing.Size(bm3.Width, bm3.Height));
-
-                        System.Drawing.Image resizedAccount = (System.Drawing.Image)bm4;
-                        e.Graphics.DrawImage(resizedAccount, new System.Drawing.Point(e.CellBounds.X + 5, ((e.CellBounds.Height / 4) - (resizedAccount.Height / 4)) + e.CellBounds.Y + 10));
+                        using (Bitmap next = global::Dorribex.Services.Properties.Resources.next)
+                        using (Bitmap bm3 = new Bitmap(next))
+                        using (Bitmap bm4 = new Bitmap((Image)bm3, new System.Drawing.Size(bm3.Width, bm3.Height)))
+                        {
+                            System.Drawing.Image resizedAccount = (System.Drawing.Image)bm4;
+                            e.Graphics.DrawImage(resizedAccount, new System.Drawing.Point(e.CellBounds.X + 5, ((e.CellBounds.Height / 4) - (resizedAccount.Height / 4)) + e.CellBounds.Y + 10));
+                        }
                     }
 
                     e.Handled = true;

@@ -181,24 +181,27 @@ namespace Dorribex.Services.Views.DorribexList
         }
 
         /// <summary>
-        /// This runs on the thread that raises the event and is not posted. The row is matched by
-        /// DeviceLocation, and only the first match is updated. The RecoverPercentage setter posts
-        /// the Status refresh itself.
+        /// The event comes from the flashing thread, so the rows are read on the UI thread, where
+        /// refreshes clear and refill them. The row is matched by DeviceLocation, and only the
+        /// first match is updated. The RecoverPercentage setter posts the Status refresh itself.
         /// </summary>
         private void DeviceManagerUpdatingDeviceEvent(object sender, UpdateEventAgrs e)
         {
-            if (MyModel != null)
+            SynchronizationContext.Post(s =>
             {
-                foreach (DorribexViewModel vm in MyModel)
+                if (MyModel != null)
                 {
-                    if (vm.Device.DeviceLocation.Equals(e.Device.DeviceLocation))
+                    foreach (DorribexViewModel vm in MyModel)
                     {
-                        Logger.DebugFormat("Recovering {0}%", e.Percentage);
-                        vm.RecoverPercentage = e.Percentage;
-                        break;
+                        if (vm.Device.DeviceLocation.Equals(e.Device.DeviceLocation))
+                        {
+                            Logger.DebugFormat("Recovering {0}%", e.Percentage);
+                            vm.RecoverPercentage = e.Percentage;
+                            break;
+                        }
                     }
                 }
-            }
+            }, null);
         }
 
         private void UpdateDeviceList()

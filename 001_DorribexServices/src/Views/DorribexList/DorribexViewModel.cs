@@ -248,8 +248,9 @@ namespace Dorribex.Services.Views.DorribexList
         /// NotAvailable is shown immediately, and the name is resolved on a worker task. No default
         /// user, or uint.MaxValue, leaves NotAvailable in place. If users are not loaded yet, the
         /// callback overload is used; otherwise the lookup is synchronous. A null user gives
-        /// UnknownUser. The final notification is raised on the worker or callback thread, not
-        /// posted.
+        /// UnknownUser. OnPropertyChanged posts the final notification through the
+        /// SynchronizationContext. A lookup that ends after the default user changed again is
+        /// dropped, since the later one has its own.
         /// </summary>
         private void LoadDefaultUser()
         {
@@ -262,8 +263,11 @@ namespace Dorribex.Services.Views.DorribexList
                 {
                     if (!DataLookup.Instance.AreUsersLoaded())
                     {
-                        DataLookup.Instance.FindUserById(Device.DefaultUserId.Value, (user, ex) =>
+                        uint userId = Device.DefaultUserId.Value;
+                        DataLookup.Instance.FindUserById(userId, (user, ex) =>
                         {
+                            if (Device == null || Device.DefaultUserId != userId)
+                                return;
                             if (user != null)
                             {
                                 _defaultUser = String.Format("{0} {1}", user.first_name, user.last_name);
@@ -295,7 +299,8 @@ namespace Dorribex.Services.Views.DorribexList
         /// <summary>
         /// List-changed events are switched off while the list is emptied and refilled, so bound
         /// views do not react to each Clear and Add. Switching them back on raises nothing by
-        /// itself. The add handler follows up with OnPropertyChanged("Sessions").
+        /// itself, so a reset follows and bound views read the sorted rows. The add handler follows
+        /// up with OnPropertyChanged("Sessions").
         /// </summary>
         private void SortSessions()
         {
@@ -311,6 +316,7 @@ namespace Dorribex.Services.Views.DorribexList
                 Sessions.Add(session);
             }
             Sessions.RaiseListChangedEvents = true;
+            Sessions.ResetBindings();
         }
 
         private void SubscribeToPropertyChanges()
