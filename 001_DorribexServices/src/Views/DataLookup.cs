@@ -110,14 +110,17 @@ namespace Dorribex.Services.Views
                                 });
                             t.members = allMember;
                             _teams.Insert(0, t);
-                            _semTeams.Release();
-                            action();
                         }
                         catch (Exception ex)
                         {
                             _semTeams.Release();
                             onError(ex);
+                            return;
                         }
+                        // Outside the try, so a failing callback neither releases the semaphore
+                        // twice nor reaches onError.
+                        _semTeams.Release();
+                        action();
                     });
             }
             else

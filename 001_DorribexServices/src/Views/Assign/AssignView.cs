@@ -318,32 +318,34 @@ namespace Dorribex.Services.Views.Assign
                         e.Graphics.FillRectangle(forecolorBrush, e.CellBounds);
 
                         System.Resources.ResourceManager res_man = Dorribex.Services.Properties.Resources.ResourceManager;
-                        Bitmap image = (Bitmap)res_man.GetObject("account_grey");
-                        
-                        if (e.Value != null)
+                        // Each GetObject gives a new bitmap, disposed after this paint.
+                        using (Bitmap image = (Bitmap)res_man.GetObject("account_grey"))
                         {
-                            // Draw Bottom Border
-                            e.Graphics.DrawLine(gridLinePen, e.CellBounds.Left,
-                                e.CellBounds.Bottom - 1, e.CellBounds.Right - 1,
-                                e.CellBounds.Bottom - 1);
+                            if (e.Value != null)
+                            {
+                                // Draw Bottom Border
+                                e.Graphics.DrawLine(gridLinePen, e.CellBounds.Left,
+                                    e.CellBounds.Bottom - 1, e.CellBounds.Right - 1,
+                                    e.CellBounds.Bottom - 1);
 
-                            // Draw Right Border
-                            e.Graphics.DrawLine(gridLinePen, e.CellBounds.Right - 1,
-                                e.CellBounds.Top, e.CellBounds.Right - 1,
-                                e.CellBounds.Bottom);
+                                // Draw Right Border
+                                e.Graphics.DrawLine(gridLinePen, e.CellBounds.Right - 1,
+                                    e.CellBounds.Top, e.CellBounds.Right - 1,
+                                    e.CellBounds.Bottom);
 
-                            // Uses integer division. With the 50-pixel row height, Height / 4 is
-                            // 12, so a 24-pixel icon sits at Y + 12 - 6 - 2 = Y + 4. The name is
-                            // drawn at X + 60 to clear the icon.
-                            e.Graphics.DrawImage(image, new Point(e.CellBounds.X + 10,
-                                e.CellBounds.Height / 4
-                                    - image.Height / 4
-                                        + e.CellBounds.Y - 2));
+                                // Uses integer division. With the 50-pixel row height, Height / 4 is
+                                // 12, so a 24-pixel icon sits at Y + 12 - 6 - 2 = Y + 4. The name is
+                                // drawn at X + 60 to clear the icon.
+                                e.Graphics.DrawImage(image, new Point(e.CellBounds.X + 10,
+                                    e.CellBounds.Height / 4
+                                        - image.Height / 4
+                                            + e.CellBounds.Y - 2));
 
-                            e.Graphics.DrawString((String)e.Value,
-                                e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 60,
-                                e.CellBounds.Height / 4
-                                    + e.CellBounds.Y + 4, StringFormat.GenericDefault);
+                                e.Graphics.DrawString((String)e.Value,
+                                    e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 60,
+                                    e.CellBounds.Height / 4
+                                        + e.CellBounds.Y + 4, StringFormat.GenericDefault);
+                            }
                         }
                         // Set even when Value is null, so empty cells get only the background fill
                         // and never the default painting.
@@ -367,43 +369,47 @@ namespace Dorribex.Services.Views.Assign
 
                         e.Graphics.FillRectangle(forecolorBrush, e.CellBounds);
 
-                        var image = new Bitmap(Properties.Resources.device_front);
-                        // Scales the resource to 1/60 with integer division. For example,
+                        // Each resource read is a new bitmap; all three are disposed after this paint.
+                        // The last scales the resource to 1/60 with integer division. For example,
                         // 1200x1800 becomes 20x30.
-                        var img = new Bitmap(image, new Size(image.Width / 60, image.Height / 60));
-                        
-                        // Draw Bottom Border
-                        e.Graphics.DrawLine(gridLinePen, e.CellBounds.Left,
-                            e.CellBounds.Bottom - 1, e.CellBounds.Right - 1,
-                            e.CellBounds.Bottom - 1);
-
-                        // Draw Right Border
-                        e.Graphics.DrawLine(gridLinePen, e.CellBounds.Right - 1,
-                            e.CellBounds.Top, e.CellBounds.Right - 1,
-                            e.CellBounds.Bottom);
-
-                        if (e.Value != null)
+                        using (var resource = Properties.Resources.device_front)
+                        using (var image = new Bitmap(resource))
+                        using (var img = new Bitmap(image, new Size(image.Width / 60, image.Height / 60)))
                         {
-                            e.Graphics.DrawImage(img, new Point(e.CellBounds.X + 20,
-                                                            e.CellBounds.Height / 4
-                                                                - img.Height / 4
-                                                                    + e.CellBounds.Y + 4));
+                        
+                            // Draw Bottom Border
+                            e.Graphics.DrawLine(gridLinePen, e.CellBounds.Left,
+                                e.CellBounds.Bottom - 1, e.CellBounds.Right - 1,
+                                e.CellBounds.Bottom - 1);
 
-                            // Reads by row index from MyModel.Devices, which is the list bound to
-                            // this grid, so rows and model entries line up. With a 50-pixel row
-                            // the serial is drawn at Y + 12 + 4 - 10 = Y + 6.
-                            e.Graphics.DrawString((String)MyModel.Devices[e.RowIndex].Serial,
-                                                e.CellStyle.Font, Brushes.Black, 60,
-                                                e.CellBounds.Height / 4
-                                                    + e.CellBounds.Y + 4 - 10, StringFormat.GenericDefault);
+                            // Draw Right Border
+                            e.Graphics.DrawLine(gridLinePen, e.CellBounds.Right - 1,
+                                e.CellBounds.Top, e.CellBounds.Right - 1,
+                                e.CellBounds.Bottom);
 
-								// The default user goes 20 pixels below the serial, at Y + 26.
-								// Both lines use x = 60 from the grid's left edge, which matches
-								// the single full-width column.
-								e.Graphics.DrawString((String)MyModel.Devices[e.RowIndex].DefaultUser,
-                                                e.CellStyle.Font, Brushes.Black, 60,
-                                                e.CellBounds.Height / 4
-                                                    + e.CellBounds.Y + 4 + 10, StringFormat.GenericDefault);
+                            if (e.Value != null)
+                            {
+                                e.Graphics.DrawImage(img, new Point(e.CellBounds.X + 20,
+                                                                e.CellBounds.Height / 4
+                                                                    - img.Height / 4
+                                                                        + e.CellBounds.Y + 4));
+
+                                // Reads by row index from MyModel.Devices, which is the list bound to
+                                // this grid, so rows and model entries line up. With a 50-pixel row
+                                // the serial is drawn at Y + 12 + 4 - 10 = Y + 6.
+                                e.Graphics.DrawString((String)MyModel.Devices[e.RowIndex].Serial,
+                                                    e.CellStyle.Font, Brushes.Black, 60,
+                                                    e.CellBounds.Height / 4
+                                                        + e.CellBounds.Y + 4 - 10, StringFormat.GenericDefault);
+
+									// The default user goes 20 pixels below the serial, at Y + 26.
+									// Both lines use x = 60 from the grid's left edge, which matches
+									// the single full-width column.
+									e.Graphics.DrawString((String)MyModel.Devices[e.RowIndex].DefaultUser,
+                                                    e.CellStyle.Font, Brushes.Black, 60,
+                                                    e.CellBounds.Height / 4
+                                                        + e.CellBounds.Y + 4 + 10, StringFormat.GenericDefault);
+                            }
                         }
                         // Suppresses the default text painting so the bound DefaultUser value
                         // isn't drawn a second time.

@@ -116,7 +116,7 @@ namespace Dorribex.Services.Views.Assign
         public void AssignUser(AthleteViewModel athlete, DeviceViewModel device, Action<Exception> onComplete)
         {
             // onComplete runs inside the task, not through the SynchronizationContext. It gets
-            // null on success or the thrown exception.
+            // null on success or the thrown exception, once: it is called outside the try.
             Task.Factory.StartNew(() =>
             {
                 try
@@ -124,13 +124,13 @@ namespace Dorribex.Services.Views.Assign
                     // The id is cast to uint. DeviceViewModel treats UInt32.MaxValue as having no
                     // default user.
                     _deviceManager.AssignDefaultUser(device.Device, (uint)athlete.User.id);
-
-                    onComplete(null);
                 }
                 catch (Exception ex)
                 {
                     onComplete(ex);
+                    return;
                 }
+                onComplete(null);
             });
         }
     }

@@ -64,9 +64,13 @@ namespace Dorribex.Services.Views.Assign
                 if (!DataLookup.Instance.AreUsersLoaded())
                 {
                     // Until this callback runs, DefaultUser shows NotAvailable. ex is ignored, and
-                    // a null user shows UnknownUser.
-                    DataLookup.Instance.FindUserById(Device.DefaultUserId.Value, (user, ex) =>
+                    // a null user shows UnknownUser. A callback for an earlier device or default
+                    // user comes too late and is dropped.
+                    uint userId = Device.DefaultUserId.Value;
+                    DataLookup.Instance.FindUserById(userId, (user, ex) =>
                     {
+                        if (Device == null || Device.DefaultUserId != userId)
+                            return;
                         if (user != null)
                         {
                             _defaultUser = String.Format("{0} {1}", user.first_name, user.last_name);

@@ -165,8 +165,9 @@ namespace Dorribex.Services.Views.DorribexDetail
             }
             // The handler is removed from the old session before the field changes. The user name
             // is reset to NotAvailable and then looked up on a worker task, the same way as
-            // DeviceViewModel's default user. The notification is raised off the UI thread. userId
-            // is cast to uint for the lookup.
+            // DeviceViewModel's default user; a lookup that ends after the session was replaced is
+            // dropped. OnPropertyChanged posts the notification. userId is cast to uint for the
+            // lookup.
             set 
             {
                 UnsubscribeToSessionSyncStatusChange();
@@ -186,6 +187,8 @@ namespace Dorribex.Services.Views.DorribexDetail
                         {
                             DataLookup.Instance.FindUserById((uint)Session.userId, (user, ex) =>
                             {
+                                if (Session != value)
+                                    return;
                                 if (user != null)
                                 {
                                     _userFullName = String.Format("{0} {1}", user.first_name, user.last_name);
