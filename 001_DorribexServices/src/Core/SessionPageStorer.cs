@@ -23,8 +23,6 @@ namespace Dorribex.Services.Core
         // Total of page downloaded
         private int _totalPagesCount;
 
-        private DateTime _startDate;
-
         // Has the user cancelled the operation
         private volatile bool _cancel;
 
@@ -57,7 +55,8 @@ namespace Dorribex.Services.Core
         /// </summary>
         public void StorePages()
         {
-            _startDate = DateTime.Now;
+            // Local, so a retry's nested call does not cut short the time this call logs.
+            DateTime startDate = DateTime.Now;
             try
             {
                 Logger.DebugFormat("{0}-Store pages begin. [{1}]",_session.deviceSerial, _session);
@@ -72,7 +71,7 @@ namespace Dorribex.Services.Core
                 OnCompleteStoring();
                 Logger.DebugFormat("{0}-Store pages end success!. [{1}]",_session.deviceSerial, _session);
 
-                Logger.InfoFormat("{0}-STORE PAGES for session [{1}] took {2}",_session.deviceSerial, _session, (DateTime.Now - _startDate).TotalMilliseconds);
+                Logger.InfoFormat("{0}-STORE PAGES for session [{1}] took {2}",_session.deviceSerial, _session, (DateTime.Now - startDate).TotalMilliseconds);
             }
             // If the user has cancelled the operation
             catch (StoringCancelledException)
@@ -105,13 +104,14 @@ namespace Dorribex.Services.Core
         /// <summary>
         /// Reads pages startPage through endPage inclusive. If startPage is greater than endPage,
         /// no page is read but the encryptor is still finalised. Existing data is deleted and the
-        /// CRC state is reset first, so a retry never appends to or checks against an earlier
-        /// attempt.
+        /// CRC state and page count are reset first, so a retry never appends to, counts or checks
+        /// against an earlier attempt.
         /// </summary>
         private void StartStoringPages(int startFromPage)
         {
             _repo.DeleteDataForSession(_session);
             _crcCheck.Reset();
+            _totalPagesCount = 0;
 
             var commandExecutor = new DorribexDeviceCommandExecutor(_device.UsbDevice);
             int currentPage = startFromPage;

@@ -216,6 +216,8 @@ namespace Dorribex.Services.Core
             {
                 if (e.Status == WebExceptionStatus.RequestCanceled)
                     throw new SyncCancelledException();
+                // Any other failure reaches Sync's general handler, so the session is marked Failed.
+                throw;
             }
 
             OnCompleteOperation();
