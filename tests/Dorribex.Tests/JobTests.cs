@@ -13,6 +13,7 @@ using Dorribex.Services.Core.Service.Filter;
 using Dorribex.Services.Views;
 using Dorribex.Services.Views.Account;
 using Dorribex.Services.Views.Assign;
+using Dorribex.Services.Views.DorribexList;
 using Dorribex.Services.Views.Preferences;
 using AppLimit.NetSparkle;
 using DorribexUsb;
@@ -96,6 +97,15 @@ namespace Dorribex.Tests
                 Assert.Equal(100u, device.BatteryLevel);
                 Assert.Equal(2u, device.DefaultUserId);
                 Assert.Equal("HX1", device.Model);
+
+                // A session added while its row is shown reaches the bound list re-sorted, newest first.
+                var row = new DorribexViewModel { SynchronizationContext = new SynchronizationContext(), Device = device };
+                var changes = new List<System.ComponentModel.ListChangedType>();
+                row.Sessions.ListChanged += (s, e) => changes.Add(e.ListChangedType);
+                var added = new Session { deviceSerial = "HXLIST1", start = device.Sessions.Max(s => s.start) + 25600, userId = 2 };
+                device.AddSession(added);
+                AppFixture.WaitFor(() => changes.Contains(System.ComponentModel.ListChangedType.Reset), "the sorted sessions to be reset", 5);
+                Assert.Same(added, row.Sessions[0].Session);
             }
             finally
             {
@@ -151,6 +161,24 @@ namespace Dorribex.Tests
         }
 
         [Fact]
+        public void SyncOfSessionsNotYetStoredStoresThemFirstAndASecondSyncMeanwhileStartsNothing()
+        {
+            DorribexDevice device;
+            DeviceManager mgr = StartWithDevice("HXFULL1", false, false, out device);
+            try
+            {
+                // No data file yet: Sync stores the pages, then syncs. The second comes while that runs.
+                mgr.SyncDevice(device);
+                mgr.SyncDevice(device);
+                AppFixture.WaitFor(() => device.Sessions.All(s => s.SyncStatus == ESessionSyncStatus.Completed), "the sessions to sync");
+            }
+            finally
+            {
+                mgr.Uninit();
+            }
+        }
+
+        [Fact]
         public void AssigningADefaultUserWritesItToTheDevice()
         {
             DorribexDevice device;
@@ -182,12 +210,22 @@ namespace Dorribex.Tests
             try
             {
                 Assert.Equal(2, device.Sessions.Count);
+                // Erase from the device's detail, which the list shows by itself for a single device.
+                var list = new DorribexListViewController(mgr, _app.Cred) { SynchronizationContext = new SynchronizationContext() };
+                list.View = new DorribexListView(list);
+                list.View.Model = new System.ComponentModel.BindingList<DorribexViewModel> { new DorribexViewModel { SynchronizationContext = list.SynchronizationContext, Device = device } };
+                list.NotifyViewModelUpdated();
                 var erased = new ManualResetEvent(false);
                 mgr.DeviceStoringCompleted += (s, e) => { if (e.Device == device) erased.Set(); };
-                mgr.EraseDevice(device);
+                list.DetailController.Erase(ex => { });
                 Assert.True(erased.WaitOne(30000));
                 Assert.Empty(DeviceFile.Load(Path.Combine(_app.UsbDir, "HXERASE1.json")).sessions);
                 Assert.Empty(device.Sessions);
+                // Signing out empties the list (as its OnSignOut does) while the detail waits for
+                // the erased device to come back; the detail stays.
+                list.View.Model = new System.ComponentModel.BindingList<DorribexViewModel>();
+                list.NotifyViewModelUpdated();
+                Assert.True(((DorribexListView)list.View).IsCurrentShowingDetail());
 
                 Directory.CreateDirectory(FirmwareDir);
                 File.WriteAllBytes(Path.Combine(FirmwareDir, "dorribex_1_3_0.hff"), new byte[4096]);
@@ -291,6 +329,9 @@ namespace Dorribex.Tests
                 // The seed lists 1.3.0, of 4096 bytes.
                 Assert.EndsWith("dorribex_1_3_0.hff", firmware);
                 Assert.Equal(4096, new FileInfo(firmware).Length);
+                // A release candidate beside it reads as the older version 1.2.0.1.
+                File.WriteAllBytes(Path.Combine(FirmwareDir, "dorribex_1_2_0_RC1.hff"), new byte[16]);
+                Assert.Equal(firmware, Utility.GetFirmwareFilePath());
             }
             finally
             {

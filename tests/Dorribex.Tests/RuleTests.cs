@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using Dorribex.Services.Core;
 using Dorribex.Services.Core.EF;
+using Dorribex.Services.Core.Manager;
 using Dorribex.Services.Core.Model;
 using Dorribex.Services.Core.NotificationCenter;
 using Dorribex.Services.Core.Service;
@@ -136,6 +137,28 @@ namespace Dorribex.Tests
             new SessionStatusInquirer(_app.Service, _repo).UpdateSessionStatus(new List<Session> { session });
             Assert.Equal(ESessionSyncStatus.Completed, session.SyncStatus);
             Assert.True(session.alreadySynced);
+        }
+
+        [Fact]
+        public void StoredDevicesAreListedWhenTheServerCannotBeReached()
+        {
+            StoredSession("HXOFFLINE1", 9000, 16);
+            _app.NewUsbDir();
+            // Nothing listens on port 1, so the user lookup fails with no HTTP answer.
+            _app.Prefs.SetServerUrl("http://127.0.0.1:1");
+            DataLookup.Instance.Reset();
+            var mgr = new DeviceManager(_app.Service, _app.Cred, _app.Prefs);
+            try
+            {
+                mgr.Init(null);
+                AppFixture.WaitFor(() => mgr.GetDevices().Any(d => d.SerialNumber == "HXOFFLINE1"), "the stored device to be listed", 10);
+            }
+            finally
+            {
+                mgr.Uninit();
+                _app.Prefs.SetServerUrl(_app.ServerUrl);
+                DataLookup.Instance.Reset();
+            }
         }
 
         [Fact]
