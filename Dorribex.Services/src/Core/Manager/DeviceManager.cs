@@ -165,13 +165,13 @@ namespace Dorribex.Services.Core.Manager
                             {
                                 _loadingDeviceListFromDB = true;
                                 var repo = new SessionFileRepository();
-                                var llastSessions = repo.GetAllSessions();
+                                var allSessions = repo.GetAllSessions();
                                 // The user lookup reports through a callback. Waiting on the signal
                                 // makes each lookup finish before the next starts, so one event can
                                 // serve every session.
                                 var signal = new AutoResetEvent(false);
-                                Exception exException = null;
-                                foreach (var session in llastSessions)
+                                Exception unauthorizedEx = null;
+                                foreach (var session in allSessions)
                                 {
                                     User foundUser = null;
                                     Exception foundUserEx = null;
@@ -191,7 +191,7 @@ namespace Dorribex.Services.Core.Manager
                                         var response = ((WebException) foundUserEx.InnerException).Response as HttpWebResponse;
                                         if (response != null && response.StatusCode == HttpStatusCode.Unauthorized)
                                         {
-                                            exException = foundUserEx;
+                                            unauthorizedEx = foundUserEx;
                                             break;
                                         }
                                     }
@@ -229,9 +229,9 @@ namespace Dorribex.Services.Core.Manager
                                 UpdateDeviceListInternal();
                                 _isUpdatingDeviceList = false;
                                 _loadingDeviceListFromDB = false;
-                                if (onError != null && exException != null)
+                                if (onError != null && unauthorizedEx != null)
                                 {
-                                    onError(exException);
+                                    onError(unauthorizedEx);
                                 }
                             }
                             catch (Exception ex)
@@ -396,19 +396,19 @@ namespace Dorribex.Services.Core.Manager
                     // Entries at the same USB location, with another serial and in bootloader
                     // mode, are placeholders made from the HID device below. They are dropped once
                     // the device comes back as CDC under its own serial.
-                    var exceptionList = new List<DorribexDevice>();
-                    foreach (var key in _dorribexs.Values)
+                    var placeholders = new List<DorribexDevice>();
+                    foreach (var item in _dorribexs.Values)
                     {
                         
-                        if (key.DeviceLocation.Equals(usbDevice.DeviceLocation) && !key.SerialNumber.Equals(usbDevice.Serial) && key.IsInBSL) 
+                        if (item.DeviceLocation.Equals(usbDevice.DeviceLocation) && !item.SerialNumber.Equals(usbDevice.Serial) && item.IsInBSL) 
                         {
-                            exceptionList.Add(key);
+                            placeholders.Add(item);
                         }
                     }
                     device.IsInBSL = false;
-                    foreach (var exKey in exceptionList)
+                    foreach (var placeholder in placeholders)
                     {
-                        _dorribexs.Remove(exKey.SerialNumber);
+                        _dorribexs.Remove(placeholder.SerialNumber);
                     }
                 }   
             }
@@ -720,8 +720,7 @@ namespace Dorribex.Services.Core.Manager
         {
             // The indexer throws KeyNotFoundException for a device that has no syncher.
             var syncher = _synchers[device.SerialNumber];
-            var result = syncher.CanSync();
-            return result;
+            return syncher.CanSync();
         }
 
         public void SyncDevice(DorribexDevice device)
@@ -736,8 +735,7 @@ namespace Dorribex.Services.Core.Manager
                 if (s.IsInSyncFinalState) continue;
                 // check if session data file exist, a file with .db extension
                 var dataFilePath = repo.GetSessionDataFilePath(s);
-                var exist = File.Exists(dataFilePath);
-                if(!exist)
+                if(!File.Exists(dataFilePath))
                 {
                     // stop checking, for trigerring full sync
                     forceFullSync = true;
@@ -797,10 +795,9 @@ namespace Dorribex.Services.Core.Manager
         {
             var repo = new SessionFileRepository();
             var filePath = repo.GetSessionDataFilePath(session);
-            var exists = File.Exists(filePath);
             // A missing data file is first stored from the device for this session alone, with
             // Force and SyncAfterStoring set. An existing file is synced directly, with force set.
-            if (!exists)
+            if (!File.Exists(filePath))
             {
                 // As in StoreSessionForDevice, nothing starts while a storer runs for this device.
                 if (IsStoringSessionForDevice(device))
@@ -934,10 +931,10 @@ namespace Dorribex.Services.Core.Manager
                     {
                         if(UpdateDeviceEvent != null)
                         {
-                            var testdelegate = UpdateDeviceEvent.GetInvocationList();
-                            foreach(var objdeg in testdelegate)
+                            var handlers = UpdateDeviceEvent.GetInvocationList();
+                            foreach(var handler in handlers)
                             {
-                                Logger.InfoFormat("Delegate : {0}", objdeg.Target);
+                                Logger.InfoFormat("Delegate : {0}", handler.Target);
                             }
                             UpdateDeviceEvent(this, new UpdateEventAgrs(device,progress,barDescription));
                         }
