@@ -65,8 +65,7 @@ namespace Dorribex.Services.Core
 
                 if (_cancel) throw new StoringCancelledException();
 
-                int startPage = _session.startPage;
-                StartStoringPages(startPage);
+                StartStoringPages(_session.startPage);
 
                 OnCompleteStoring();
                 Logger.DebugFormat("{0}-Store pages end success!. [{1}]",_session.deviceSerial, _session);
@@ -115,7 +114,6 @@ namespace Dorribex.Services.Core
 
             var commandExecutor = new DorribexDeviceCommandExecutor(_device.UsbDevice);
             int currentPage = startFromPage;
-            string path = _repo.GetSessionDataFilePath(_session);
             Encryptor encryptor = new Encryptor(_session, "public.pem");
             try
             {
@@ -289,10 +287,10 @@ namespace Dorribex.Services.Core
             _session.SyncStatus = ESessionSyncStatus.Storing;
         }
 
-        private void NotifySessionSyncStatusStoringProgress(double percentage)
+        private void NotifySessionSyncStatusStoringProgress(double totalMBWritten)
         {
-            if (_session.Percentage != percentage)
-                _session.Percentage = percentage;
+            if (_session.Percentage != totalMBWritten)
+                _session.Percentage = totalMBWritten;
         }
 
         private void NotifySessionSyncStatusStoringComplete()

@@ -256,9 +256,8 @@ namespace Dorribex.Services.Core
                             }
                         }
 
-                        string[] array = champ.Split("=".ToCharArray());
-                        int offset = Int32.Parse(array[1]);
-                        filter.offset = offset;
+                        string[] offsetParts = champ.Split("=".ToCharArray());
+                        filter.offset = Int32.Parse(offsetParts[1]);
                     }
                 }
                 catch (Exception)

@@ -116,8 +116,7 @@ namespace Dorribex.Services.Core
             foreach (var session in _device.Sessions)
             {
                 string oldFile = _repository.GetOLDSessionDataFilePath(session);
-                bool oldFileExists = File.Exists(oldFile);
-                if (oldFileExists)
+                if (File.Exists(oldFile))
                 {
                     int pageSize = 512;
                     // Only a file of exactly pageCount × 512 bytes is encrypted; with pageCount 4
@@ -346,8 +345,7 @@ namespace Dorribex.Services.Core
                 // Sorts the caller's list in place, oldest first, so index 0 holds the earliest
                 // start.
                 sessionsInDevice.Sort((s1, s2) => s1.start.CompareTo(s2.start));
-                Session firstSession = sessionsInDevice[0];
-                min = firstSession.start;
+                min = sessionsInDevice[0].start;
             }
 
             // We fetched new sessions. Let's check if we have old sessions that were deleted from the device
