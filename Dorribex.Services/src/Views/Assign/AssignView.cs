@@ -304,22 +304,19 @@ namespace Dorribex.Services.Views.Assign
 
         private void _dataGridViewAthtletes_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            var HeaderRect = new Rectangle(e.CellBounds.X + 1, e.CellBounds.Y + 1, e.CellBounds.Width - 4, e.CellBounds.Height - 4);
-
-            using (Brush backColorBrush = new SolidBrush(_dataGridViewAthtletes.GridColor))
+            using (Brush gridBrush = new SolidBrush(_dataGridViewAthtletes.GridColor))
             {
-                using (Brush forecolorBrush = new SolidBrush(e.CellStyle.BackColor))
+                using (Brush backColorBrush = new SolidBrush(e.CellStyle.BackColor))
                 {
-                    using (Pen gridLinePen = new Pen(backColorBrush))
+                    using (Pen gridLinePen = new Pen(gridBrush))
                     {
 
                         // Fills with the cell style's back color, so the clickedColor highlight
                         // shows through the custom painting.
-                        e.Graphics.FillRectangle(forecolorBrush, e.CellBounds);
+                        e.Graphics.FillRectangle(backColorBrush, e.CellBounds);
 
-                        System.Resources.ResourceManager res_man = Dorribex.Services.Properties.Resources.ResourceManager;
                         // Each GetObject gives a new bitmap, disposed after this paint.
-                        using (Bitmap image = (Bitmap)res_man.GetObject("account_grey"))
+                        using (Bitmap image = (Bitmap)Dorribex.Services.Properties.Resources.ResourceManager.GetObject("account_grey"))
                         {
                             if (e.Value != null)
                             {
@@ -358,16 +355,14 @@ namespace Dorribex.Services.Views.Assign
         private void _dataGridViewDevices_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
 
-            var HeaderRect = new Rectangle(e.CellBounds.X + 1, e.CellBounds.Y + 1, e.CellBounds.Width - 4, e.CellBounds.Height - 4);
-
-            using (Brush backColorBrush = new SolidBrush(_dataGridViewAthtletes.GridColor))
+            using (Brush gridBrush = new SolidBrush(_dataGridViewAthtletes.GridColor))
             {
-                using (Brush forecolorBrush = new SolidBrush(e.CellStyle.BackColor))
+                using (Brush backColorBrush = new SolidBrush(e.CellStyle.BackColor))
                 {
-                    using (Pen gridLinePen = new Pen(backColorBrush))
+                    using (Pen gridLinePen = new Pen(gridBrush))
                     {
 
-                        e.Graphics.FillRectangle(forecolorBrush, e.CellBounds);
+                        e.Graphics.FillRectangle(backColorBrush, e.CellBounds);
 
                         // Each resource read is a new bitmap; all three are disposed after this paint.
                         // The last scales the resource to 1/60 with integer division. For example,
@@ -397,7 +392,7 @@ namespace Dorribex.Services.Views.Assign
                                 // Reads by row index from MyModel.Devices, which is the list bound to
                                 // this grid, so rows and model entries line up. With a 50-pixel row
                                 // the serial is drawn at Y + 12 + 4 - 10 = Y + 6.
-                                e.Graphics.DrawString((String)MyModel.Devices[e.RowIndex].Serial,
+                                e.Graphics.DrawString(MyModel.Devices[e.RowIndex].Serial,
                                                     e.CellStyle.Font, Brushes.Black, 60,
                                                     e.CellBounds.Height / 4
                                                         + e.CellBounds.Y + 4 - 10, StringFormat.GenericDefault);
@@ -405,7 +400,7 @@ namespace Dorribex.Services.Views.Assign
 									// The default user goes 20 pixels below the serial, at Y + 26.
 									// Both lines use x = 60 from the grid's left edge, which matches
 									// the single full-width column.
-									e.Graphics.DrawString((String)MyModel.Devices[e.RowIndex].DefaultUser,
+									e.Graphics.DrawString(MyModel.Devices[e.RowIndex].DefaultUser,
                                                     e.CellStyle.Font, Brushes.Black, 60,
                                                     e.CellBounds.Height / 4
                                                         + e.CellBounds.Y + 4 + 10, StringFormat.GenericDefault);

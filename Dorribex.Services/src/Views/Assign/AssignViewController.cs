@@ -69,9 +69,9 @@ namespace Dorribex.Services.Views.Assign
             {
                 MyModel.Devices.Clear();
                 var devices = _deviceManager.GetDevices();
-                devices.Sort(((d1, s2) =>
+                devices.Sort(((d1, d2) =>
                 {
-                    return d1.SerialNumber.CompareTo(s2.SerialNumber);
+                    return d1.SerialNumber.CompareTo(d2.SerialNumber);
                 }));
                 foreach (var device in devices)
                 {
