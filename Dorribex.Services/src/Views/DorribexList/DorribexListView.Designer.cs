@@ -764,9 +764,9 @@ namespace Dorribex.Services.Views.DorribexList
                             // Battery (each resource read is a new bitmap, so it is disposed too)
                             using (Bitmap battery = global::Dorribex.Services.Properties.Resources.battery)
                             using (Bitmap bm = new Bitmap(battery))
-                            using (Bitmap bm2 = new Bitmap((Image)bm, new System.Drawing.Size(bm.Width - 5, bm.Height - 5)))
+                            using (Bitmap bm2 = new Bitmap(bm, new System.Drawing.Size(bm.Width - 5, bm.Height - 5)))
                             {
-                                System.Drawing.Image resizedImg = (System.Drawing.Image)bm2;
+                                System.Drawing.Image resizedImg = bm2;
                                 e.Graphics.DrawImage(resizedImg, new System.Drawing.Point(e.CellBounds.X + 10, ((e.CellBounds.Height / 4) - (resizedImg.Height / 4)) + e.CellBounds.Y - 8));
                                 e.Graphics.DrawString(rowData.BatteryLevel, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 50, (e.CellBounds.Height / 2 + e.CellBounds.Y) - 19, StringFormat.GenericDefault);
                             }
@@ -774,9 +774,9 @@ namespace Dorribex.Services.Views.DorribexList
                             // Default user
                             using (Bitmap account = global::Dorribex.Services.Properties.Resources.account_grey)
                             using (Bitmap bm3 = new Bitmap(account))
-                            using (Bitmap bm4 = new Bitmap((Image)bm3, new System.Drawing.Size(bm3.Width - 10, bm3.Height - 10)))
+                            using (Bitmap bm4 = new Bitmap(bm3, new System.Drawing.Size(bm3.Width - 10, bm3.Height - 10)))
                             {
-                                System.Drawing.Image resizedAccount = (System.Drawing.Image)bm4;
+                                System.Drawing.Image resizedAccount = bm4;
                                 e.Graphics.DrawImage(resizedAccount, new System.Drawing.Point(e.CellBounds.X + 14, ((e.CellBounds.Height / 4) - (resizedAccount.Height / 4)) + e.CellBounds.Y + 17)); 
                                 e.Graphics.DrawString(rowData.DefaultUser, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 50, (e.CellBounds.Height / 2 + e.CellBounds.Y) + 3, StringFormat.GenericDefault);
                             }
@@ -793,7 +793,7 @@ namespace Dorribex.Services.Views.DorribexList
                             using (Bitmap ping = global::Dorribex.Services.Properties.Resources.PING)
                             using (Bitmap bm = new Bitmap(ping))
                             {
-                                System.Drawing.Image resizedImg = (System.Drawing.Image)bm;
+                                System.Drawing.Image resizedImg = bm;
                                 e.Graphics.DrawImage(resizedImg, new System.Drawing.Point(e.CellBounds.X + 17, ((e.CellBounds.Height / 4) - (resizedImg.Height / 4)) + e.CellBounds.Y + 7));
                             }
                             e.Graphics.DrawString((string)e.Value, e.CellStyle.Font, Brushes.Black, e.CellBounds.X + 26, (e.CellBounds.Height / 2 + e.CellBounds.Y) - 8, StringFormat.GenericDefault);
@@ -806,10 +806,10 @@ namespace Dorribex.Services.Views.DorribexList
                     {
                         using (Bitmap next = global::Dorribex.Services.Properties.Resources.next)
                         using (Bitmap bm3 = new Bitmap(next))
-                        using (Bitmap bm4 = new Bitmap((Image)bm3, new System.Drawing.Size(bm3.Width, bm3.Height)))
+                        using (Bitmap bm4 = new Bitmap(bm3, new System.Drawing.Size(bm3.Width, bm3.Height)))
                         {
-                            System.Drawing.Image resizedAccount = (System.Drawing.Image)bm4;
-                            e.Graphics.DrawImage(resizedAccount, new System.Drawing.Point(e.CellBounds.X + 5, ((e.CellBounds.Height / 4) - (resizedAccount.Height / 4)) + e.CellBounds.Y + 10));
+                            System.Drawing.Image nextIcon = bm4;
+                            e.Graphics.DrawImage(nextIcon, new System.Drawing.Point(e.CellBounds.X + 5, ((e.CellBounds.Height / 4) - (nextIcon.Height / 4)) + e.CellBounds.Y + 10));
                         }
                     }
 

@@ -116,7 +116,7 @@ namespace Dorribex.Services.Views.DorribexList
            // The first load runs on a worker task. DeviceListChanged is attached only after that
            // load has been posted. A change raised before then is still shown, because the posted
            // work reads GetDevices when it runs and not when it is queued.
-           var x =  Task.Factory.StartNew(() =>
+           Task.Factory.StartNew(() =>
            {
                UpdateDeviceList();
 

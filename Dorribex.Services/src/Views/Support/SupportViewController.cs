@@ -26,23 +26,22 @@ namespace Dorribex.Services.Views.Support
         {
             // Stays true only while no device reports IsConnected; an empty device list passes
             // this check.
-            var oneConnected = true;
+            var noneConnected = true;
             foreach (var d in _deviceManager.GetDevices()) {
                 if (d.IsConnected) {
-                    oneConnected = false;
+                    noneConnected = false;
                     break;
                 }
             }
 
             // A connected device is reported before an active sync, and either one blocks deletion
             // entirely.
-            if (!oneConnected) {
+            if (!noneConnected) {
                 MessageBox.Show(Resources.ToDeleteSessionAllDeviceMustDisconnect, Resources.DorribexsConnected, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } else if (_deviceManager.IsSynching()) {
                 MessageBox.Show(Resources.ToDeleteSessionMustAbortSync, Resources.Syncing, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } else {
-                var r = MessageBox.Show(Resources.DeleteLocalSessions, Resources.DeleteLocalSessionsTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                if (r == DialogResult.Yes) {
+                if (MessageBox.Show(Resources.DeleteLocalSessions, Resources.DeleteLocalSessionsTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
                     // Each session is removed from the repository before that device's list is
                     // cleared, since clearing first would leave nothing to remove.
                     foreach (var d in _deviceManager.GetDevices()) {
