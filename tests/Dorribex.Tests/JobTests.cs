@@ -101,10 +101,11 @@ namespace Dorribex.Tests
                 // A session added while its row is shown reaches the bound list re-sorted, newest first.
                 var row = new DorribexViewModel { SynchronizationContext = new SynchronizationContext(), Device = device };
                 var changes = new List<System.ComponentModel.ListChangedType>();
-                row.Sessions.ListChanged += (s, e) => changes.Add(e.ListChangedType);
+                // The plain context posts to the thread pool, so changes arrive from several threads.
+                row.Sessions.ListChanged += (s, e) => { lock (changes) changes.Add(e.ListChangedType); };
                 var added = new Session { deviceSerial = "HXLIST1", start = device.Sessions.Max(s => s.start) + 25600, userId = 2 };
                 device.AddSession(added);
-                AppFixture.WaitFor(() => changes.Contains(System.ComponentModel.ListChangedType.Reset), "the sorted sessions to be reset", 5);
+                AppFixture.WaitFor(() => { lock (changes) return changes.Contains(System.ComponentModel.ListChangedType.Reset); }, "the sorted sessions to be reset", 5);
                 Assert.Same(added, row.Sessions[0].Session);
             }
             finally
