@@ -70,19 +70,12 @@ namespace Dorribex.Services.Views.DorribexDetail
         }
 
         /// <summary>
-        /// The view model posts its notifications to the UI context. "Sessions" follows a re-sort
-        /// that raised no list events, so the grid is reset then.
+        /// The view model posts its notifications to the UI context. The grid follows the sessions
+        /// list through its own list events, a re-sort ending in a reset.
         /// </summary>
         private void ModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            ExecuteInvokeRequire(() =>
-            {
-                if (e.PropertyName == "Sessions")
-                {
-                    _bindingSourceSessions.ResetBindings(false);
-                }
-                RefreshDevice();
-            });
+            ExecuteInvokeRequire(() => RefreshDevice());
         }
 
         private void RefreshDevice()
