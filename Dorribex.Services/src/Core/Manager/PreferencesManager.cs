@@ -87,9 +87,12 @@ namespace Dorribex.Services.Core.Manager
             return Settings.Default.AutoStore.HasValue;
         }
 
+        /// <summary>
+        /// Without a trailing slash, so every caller can append a path that starts with one.
+        /// </summary>
         public string GetServerUrl()
         {
-            return Settings.Default.ServerUrl;
+            return Settings.Default.ServerUrl.TrimEnd('/');
         }
 
         public void SetServerUrl(string serverUrl)
