@@ -28,7 +28,6 @@ namespace Dorribex.Services.Core.EF
         private static readonly TimeSpan PartFileMaxAge = TimeSpan.FromDays(1);
 
         private readonly object _timerLock = new object();
-        private readonly object _runLock = new object();
         private Timer _timer;
 
         public static StorageCleaner Instance
@@ -69,51 +68,48 @@ namespace Dorribex.Services.Core.EF
 
         /// <summary>
         /// Runs synchronously. Failures are only logged. The repository lock is held for the whole
-        /// run, so no session can be added between the listing and the deletion.
+        /// run, so no session can be added between the listing and the deletion, and runs never overlap.
         /// </summary>
         public void Clean()
         {
             ISessionRepository repo = Repository;
             if (repo == null)
                 return;
-            lock (_runLock)
+            try
             {
-                try
+                lock (SessionFileRepository.SyncRoot)
                 {
-                    lock (SessionFileRepository.SyncRoot)
+                    string sessionsDir = SessionFileRepository.SessionsDir;
+                    if (!Directory.Exists(sessionsDir))
+                        return;
+                    HashSet<string> owned = new HashSet<string>(repo.GetAllSessions().Select(s => Path.GetFullPath(Path.GetDirectoryName(repo.GetSessionDataFilePath(s)))));
+                    foreach (string deviceDir in Directory.GetDirectories(sessionsDir))
                     {
-                        string sessionsDir = SessionFileRepository.SessionsDir;
-                        if (!Directory.Exists(sessionsDir))
-                            return;
-                        HashSet<string> owned = new HashSet<string>(repo.GetAllSessions().Select(s => Path.GetFullPath(Path.GetDirectoryName(repo.GetSessionDataFilePath(s)))));
-                        foreach (string deviceDir in Directory.GetDirectories(sessionsDir))
+                        foreach (string sessionDir in Directory.GetDirectories(deviceDir))
                         {
-                            foreach (string sessionDir in Directory.GetDirectories(deviceDir))
+                            if (!owned.Contains(Path.GetFullPath(sessionDir)))
                             {
-                                if (!owned.Contains(Path.GetFullPath(sessionDir)))
+                                Logger.InfoFormat("Deleting data of removed session: {0}", sessionDir);
+                                Directory.Delete(sessionDir, true);
+                                continue;
+                            }
+                            foreach (string part in Directory.GetFiles(sessionDir, "part_*.dat"))
+                            {
+                                if (DateTime.UtcNow - File.GetLastWriteTimeUtc(part) > PartFileMaxAge)
                                 {
-                                    Logger.InfoFormat("Deleting data of removed session: {0}", sessionDir);
-                                    Directory.Delete(sessionDir, true);
-                                    continue;
-                                }
-                                foreach (string part in Directory.GetFiles(sessionDir, "part_*.dat"))
-                                {
-                                    if (DateTime.UtcNow - File.GetLastWriteTimeUtc(part) > PartFileMaxAge)
-                                    {
-                                        Logger.InfoFormat("Deleting leftover part file: {0}", part);
-                                        File.Delete(part);
-                                    }
+                                    Logger.InfoFormat("Deleting leftover part file: {0}", part);
+                                    File.Delete(part);
                                 }
                             }
-                            if (!Directory.EnumerateFileSystemEntries(deviceDir).Any())
-                                Directory.Delete(deviceDir);
                         }
+                        if (!Directory.EnumerateFileSystemEntries(deviceDir).Any())
+                            Directory.Delete(deviceDir);
                     }
                 }
-                catch (Exception ex)
-                {
-                    Logger.ErrorFormat("Error while cleaning the storage. Exception : {0}", ex);
-                }
+            }
+            catch (Exception ex)
+            {
+                Logger.ErrorFormat("Error while cleaning the storage. Exception : {0}", ex);
             }
         }
     }
