@@ -56,11 +56,19 @@ namespace Dorribex.Services
         }
 
         /// <summary>
-        /// A folder under LocalApplicationData\Fabrikam_Labs, created when missing.
+        /// LocalApplicationData\Fabrikam_Labs, which holds all local data; not created here.
+        /// </summary>
+        internal static string DataRoot
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fabrikam_Labs"); }
+        }
+
+        /// <summary>
+        /// A folder under DataRoot, created when missing.
         /// </summary>
         private static string GetDataDir(string name)
         {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fabrikam_Labs", name);
+            string dir = Path.Combine(DataRoot, name);
             Directory.CreateDirectory(dir);
             return dir;
         }

@@ -20,7 +20,7 @@ namespace Dorribex.Services
 
             public static bool Start()
             {
-                string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fabrikam_Labs");
+                string dir = HxEnvironment.DataRoot;
                 Directory.CreateDirectory(dir);
                 FileStream lockFile = null;
                 try

@@ -39,7 +39,7 @@ namespace Dorribex.Services.Core.EF
 
         internal static string SessionsDir
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fabrikam_Labs", "SESSIONS"); }
+            get { return Path.Combine(HxEnvironment.DataRoot, "SESSIONS"); }
         }
 
         public List<Session> GetAllSessions()
