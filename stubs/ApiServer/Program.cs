@@ -120,7 +120,7 @@ app.MapGet("/api/record/", (HttpRequest request) =>
             && (user == null || Id(r["user"]!).ToString() == user)
             && (start == null || (long)r["start"]! == start)
             && (from == null || (long)r["start"]! >= from)
-            && (to == null || (long)r["start"]! <= to)).ToList());
+            && (to == null || (long)r["start"]! <= to)));
     }
 });
 

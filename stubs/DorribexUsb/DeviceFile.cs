@@ -89,7 +89,6 @@ namespace DorribexUsb
                 Tuple<DateTime, long, DeviceFile> cached;
                 if (info.Exists && Cache.TryGetValue(path, out cached) && cached.Item1 == info.LastWriteTimeUtc && cached.Item2 == info.Length)
                     return cached.Item3;
-                Cache.Remove(path);
                 DeviceFile file = Load(path);
                 Cache[path] = Tuple.Create(info.LastWriteTimeUtc, info.Length, file);
                 return file;

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 
 namespace DorribexUsb
 {
@@ -80,14 +81,7 @@ namespace DorribexUsb
         /// </summary>
         public byte[] GetPage(uint page)
         {
-            uint startPage = 0;
-            foreach (DeviceFileSession session in Load().sessions)
-            {
-                if (page < startPage + session.pages.Count)
-                    return Convert.FromBase64String(session.pages[(int)(page - startPage)]);
-                startPage += (uint)session.pages.Count;
-            }
-            throw new ArgumentOutOfRangeException("page", page, "No such page on the device");
+            return Convert.FromBase64String(Load().sessions.SelectMany(s => s.pages).ElementAt((int)page));
         }
 
         public void Identify()
